@@ -39,7 +39,7 @@ public class Wizard : MonoBehaviour
     GameObject meshAttachNode;
 
     // Are we acquiring arrow commands through input
-    bool isCalculatingGestures;
+    bool isListeningForGestures;
     int currentHealth;
 
     List<CreatureController> controlledCreatures;
@@ -54,7 +54,7 @@ public class Wizard : MonoBehaviour
     {
         controlledCreatures = new List<CreatureController>();
         currentHealth = StartingHealth;
-        isCalculatingGestures = false;
+        isListeningForGestures = false;
 
         // Attach the wizard mesh
         meshAttachNode = transform.FindChild("Mesh").gameObject;
@@ -85,14 +85,14 @@ public class Wizard : MonoBehaviour
     /// </summary>
     public void AddGesture(Spell.Command left, Spell.Command right)
     {
-        if (!isCalculatingGestures)
+        if (!isListeningForGestures)
             return;
 
         leftHand.Add(left);
         rightHand.Add(right);
         leftHandColours.Add(new Color(1, 1, 1));
         rightHandColours.Add(new Color(1, 1, 1));
-        isCalculatingGestures = false;
+        isListeningForGestures = false;
     }
 
     /// <summary>
@@ -109,7 +109,7 @@ public class Wizard : MonoBehaviour
     {
         DisplaySuggestedGestures();
         GetComponent<WizardController>().StartGestureRead();
-        isCalculatingGestures = true;
+        isListeningForGestures = true;
     }
 
     /// <summary>
@@ -118,7 +118,7 @@ public class Wizard : MonoBehaviour
     /// </summary>
     public bool HasGestures()
     {
-        return !isCalculatingGestures;
+        return !isListeningForGestures;
     }
 
     public List<Spell.Command> GetRightGestures()
